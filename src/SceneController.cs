@@ -1,0 +1,40 @@
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using DG.Tweening;
+
+public class SceneController : MonoBehaviour {
+    
+    public SceneController()
+    {
+
+    }
+
+    public static void ChangeToScene(string name)
+    {
+        
+    }
+  
+    public static void ChangeToSceneWithFade(string name, Color fadeColor, float duration)
+    {
+        // Needs a FadeMask prefab under Resources with an Image somewhere in its children.
+        var goMask = Resources.Load("Prefabs/FadeMask") as GameObject;
+        if (goMask)
+        {
+            GameObject maskInsance = GameObject.Instantiate<GameObject>(goMask);
+            maskInsance.name = "_maskInstance";
+            Image imgComponent = maskInsance.GetComponentInChildren<Image>();
+            if (imgComponent == null)
+                return;
+            imgComponent.enabled = true;
+            // Fades to 80% over half the duration and then loads the scene; the mask only fades
+            // out afterwards if it is kept across the load.
+            imgComponent.DOFade(0.8f, duration*0.5f).OnComplete(delegate {
+                SceneManager.LoadScene(name);
+                imgComponent.DOFade(0f, 0.5f).OnComplete(delegate {
+                });
+            });
+        }
+    }
+}
