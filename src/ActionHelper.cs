@@ -1,4 +1,5 @@
 using UnityEngine;
+using DG.Tweening;
 
 /// <summary>
 /// 动作工具类
@@ -51,5 +52,6 @@ public class ActionHelper
 		//先将UI放置到场景外部
 		putUITOSceneBorder(uiRectTransform, targetPoint
 			, direction);
+		uiRectTransform.DOAnchorPos(targetPoint, 0.5f);
 	}
 }

@@ -18,5 +18,7 @@ public class BezierMoveTo : MonoBehaviour
     }
     public void DoMove()
     {
+        transform.DOMove(new Vector3(targetPosition.x, targetPosition.y, transform.position.z), moveDuration).SetDelay(delayTimeToRun)
+            .OnComplete(() => { if (moveDoneCall != null) moveDoneCall(); });
     }
 }

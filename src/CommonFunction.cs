@@ -8,7 +8,7 @@ public class CommonFunction
 	/// recursive is set.
 	/// </summary>
 	public static void ChangeSpriteRenderSortName 
-		(Transform tr, string newName, bool recursive)
+		(Transform tr, string newName, bool recursive = true)
 	{
 		SpriteRenderer sr = tr.GetComponent<SpriteRenderer> ();
 		if (sr) 

@@ -14,9 +14,10 @@ public class SceneController : MonoBehaviour {
     public static void ChangeToScene(string name)
     {
         
+        SceneManager.LoadScene(name);
     }
   
-    public static void ChangeToSceneWithFade(string name, Color fadeColor, float duration)
+    public static void ChangeToSceneWithFade(string name, Color fadeColor, float duration = 1f)
     {
         // Needs a FadeMask prefab under Resources with an Image somewhere in its children.
         var goMask = Resources.Load("Prefabs/FadeMask") as GameObject;

@@ -1,0 +1,10 @@
+/// <summary>
+/// The screen border a UI element comes in from.
+/// </summary>
+public enum MoveDirection
+{
+    LEFT,
+    RIGHT,
+    TOP,
+    BOTTOM,
+}
