@@ -45,12 +45,6 @@ public static class FryLayouts
         return sr;
     }
 
-    static Image Faded(Image img, float alpha)
-    {
-        img.color = new Color(img.color.r, img.color.g, img.color.b, alpha);
-        return img;
-    }
-
     /// <summary>The fryer: the switch lights it, the plate flies in and tips the pieces into the oil, the basket lifts them out.</summary>
     static void FryFood()
     {
@@ -106,16 +100,15 @@ public static class FryLayouts
         Set(fry, "smokeParticle", smokeParticle);
         Set(fry, "moveFrameTransform", frame.transform);
         Set(fry, "frameTop", frameTop);
-        Set(fry, "failedSmoke", smokeParticle.transform);
     }
 
-    /// <summary>Where a food's pieces lie in the oil: children "0", "1", ... in two rows in the basket.</summary>
+    /// <summary>Where a food's pieces lie in the oil: children "0", "1", ... in pairs down the basket, a little turned.</summary>
     static GameObject Frying(string food)
     {
         GameObject root = Kit.Obj(food + "Frying");
-        for (int i = 0; i < 8; i++)
+        for (int i = 0; i < 6; i++)
         {
-            Kit.Obj(i.ToString(), root.transform, -1.5f + (i % 4), -0.2f - (i / 4) * 0.4f).transform.localRotation = Quaternion.Euler(0f, 0f, i * 15f);
+            Kit.Obj(i.ToString(), root.transform, i % 2 == 0 ? -0.7f : 0.7f, -0.1f - (i / 2) * 0.35f).transform.localRotation = Quaternion.Euler(0f, 0f, i * 20f - 50f);
         }
         return root;
     }
@@ -239,7 +232,8 @@ public static class FryLayouts
         RectTransform title = Kit.Img("title", ct, 0f, 700f, 800f, 160f).rectTransform;
         Kit.Txt("titleText", title, "Enjoy your meal!", 0f, 0f, 700f, 120f);
         Slide(title.GetComponent<Image>(), 0f, 420f);
-        Image mask = Faded(Kit.Img("whiteMask", ct, 0f, 0f, 1920f, 1080f), 0f);
+        Image mask = Kit.Img("whiteMask", ct, 0f, 0f, 1920f, 1080f);
+        mask.color = new Color(1f, 1f, 1f, 0f);
         mask.enabled = false;
         ui.buttonsTransformWithAnimationPath = new Transform[] { back.transform, home.transform, next.transform, share.transform, again.transform };
         ui.titleTransformAnimationPath = title;
@@ -275,7 +269,7 @@ public static class FryLayouts
     static GameObject SharePopUp()
     {
         RectTransform root = Kit.UI("SharePopUp", null, 0f, 0f, 1920f, 1080f);
-        Faded(Kit.Img("TouchMask", root, 0f, 0f, 1920f, 1080f), 0f).color = new Color(0f, 0f, 0f, 0f);
+        Kit.Img("TouchMask", root, 0f, 0f, 1920f, 1080f).color = new Color(0f, 0f, 0f, 0f);
         RectTransform content = Kit.UI("Content", root, 0f, 0f, 1000f, 800f);
         Kit.Img("frame", content, 0f, 40f, 1000f, 640f);
         RawImage pic = Kit.UI("pic", content, 0f, 40f, 900f, 540f).Add<RawImage>();
@@ -283,7 +277,7 @@ public static class FryLayouts
         Kit.Btn("Save", content, -200f, -340f, popUp.OnSaveClicked, 240f, 110f);
         Kit.Btn("Email", content, 200f, -340f, popUp.OnClickEmail, 240f, 110f);
         Kit.Btn("Close", content, 480f, 380f, popUp.OnClickClose, 110f, 110f);
-        Faded(Kit.Img("WhiteBlur", root, 0f, 0f, 1920f, 1080f), 0f);
+        Kit.Img("WhiteBlur", root, 0f, 0f, 1920f, 1080f).color = new Color(1f, 1f, 1f, 0f);
         return root.gameObject;
     }
 }

@@ -42,7 +42,7 @@ public static class HomeLayouts
         BackKey(true);
         Kit.Obj("FrameController").Add<FrameController>(c => c.targetFrameRate = 60);
         Canvas canvas = Kit.Canvas("LoadingCanvas");
-        CanvasGroup group = canvas.Add<CanvasGroup>();
+        CanvasGroup group = canvas.Add<CanvasGroup>(c => c.alpha = 0f);
         Kit.Img("loadingBackground", canvas.transform, 0f, 0f, 1920f, 1080f);
         Kit.Txt("loadingText", canvas.transform, "Loading...", 0f, -300f);
         canvas.Add<SceneLoading>(c => { c.group = group; c.nextScene = "HomeScene"; });
@@ -109,9 +109,9 @@ public static class HomeLayouts
         });
 
         RectTransform bookRoot = Kit.UI("bookRoot", canvas, 0f, -50f, 1200f, 800f);
+        Kit.Img("bookCover", bookRoot, 0f, 0f, 1240f, 840f);
         RectTransform book = Kit.UI("Book", bookRoot, 0f, 0f, 1200f, 800f);
         BookTurnManager turner = book.Add<BookTurnManager>(c => c.skewMaterial = new Material(Shader.Find("UI/Skew")));
-        Kit.Img("bookCover", book, 0f, 0f, 1240f, 840f);
         List<GameObject> locks = new List<GameObject>();
         Transform[] papers = new Transform[5];
         for (int n = 1; n <= 5; n++)
@@ -187,7 +187,7 @@ public static class HomeLayouts
         GameObject root = Kit.Obj(name);
         DialogController dialog = root.Add<DialogController>(c => c.root = root);
         root.Add<BannerPause>();
-        Canvas canvas = Kit.Canvas("Canvas", root.transform);
+        Canvas canvas = Kit.Canvas("DialogCanvas", root.transform);
         Kit.Img("dialogShade", canvas.transform, 0f, 0f, 1920f, 1080f).color = new Color(0f, 0f, 0f, 0.5f);
         RectTransform content = Kit.Img("content", canvas.transform, 0f, 0f, 900f, 600f).rectTransform;
         dialog.contentNode = content;
@@ -206,7 +206,7 @@ public static class HomeLayouts
         GameObject root = Kit.Obj("Shop");
         ShopController shop = root.Add<ShopController>();
         root.Add<BannerPause>();
-        Canvas canvas = Kit.Canvas("Canvas", root.transform);
+        Canvas canvas = Kit.Canvas("ShopCanvas", root.transform);
         RectTransform panel = Kit.Img("shopPanel", canvas.transform, 0f, 0f, 1400f, 900f).rectTransform;
         Kit.Txt("shopTitle", panel, "Shop", 0f, 350f);
         Kit.Btn("ShopCloseButton", panel, 620f, 380f, shop.OnCloseClicked, 120f, 120f);

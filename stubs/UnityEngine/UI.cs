@@ -46,16 +46,8 @@ namespace UnityEngine
             {
                 return false;
             }
-            localPoint = ToLocal(rect, world);
+            localPoint = rect.InverseTransformPoint(world);
             return true;
-        }
-
-        static Vector3 ToLocal(Transform t, Vector3 world)
-        {
-            Vector3 p = t.parent != null ? ToLocal(t.parent, world) : world;
-            p = Quaternion.Inverse(t.localRotation) * (p - t.localPosition);
-            Vector3 s = t.localScale;
-            return new Vector3(p.x / s.x, p.y / s.y, p.z / s.z);
         }
     }
 }
