@@ -16,7 +16,7 @@ public static class FryLayouts
     {
         foreach (string food in Foods)
         {
-            Kit.Sprites("FryFood/food/" + food + "0", "CoatePowder/food/" + food + "0");
+            Kit.Sprites("FryFood/food/" + food + "0");
             Engine.RegisterPrefab("Prefabs/FoodFrying/" + food + "Frying", () => Frying(food));
         }
         foreach (string name in Decorations)

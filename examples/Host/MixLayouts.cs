@@ -106,7 +106,14 @@ public static class MixLayouts
         GameObject root = Kit.Obj(name + "AfterDip");
         for (int i = 0; i < n; i++)
         {
-            Kit.Spr(string.Empty + i, root.transform, Row(i, n), 0f, PieceW, PieceH);
+            SpriteRenderer piece = Kit.Spr(string.Empty + i, root.transform, Row(i, n), 0f, PieceW, PieceH);
+            // The fried and the burnt look, see-through until frying fades one in.
+            foreach (string look in new[] { "fryok", "failed" })
+            {
+                SpriteRenderer sr = Kit.Obj(look, piece.transform).AddComponent<SpriteRenderer>();
+                sr.sprite = Kit.Blank(PieceW, PieceH);
+                sr.color = new Color(1f, 1f, 1f, 0f);
+            }
         }
         return root;
     }
