@@ -106,7 +106,7 @@ public static class Kit
             rt.SetParent(parent, false);
         }
         rt.sizeDelta = new Vector2(Screen.width, Screen.height);
-        rt.localScale = new Vector3(0.01f, 0.01f, 1f);
+        rt.localScale = new Vector3(0.01f, 0.01f, 0.01f);
         UnityEngine.Canvas canvas = go.AddComponent<UnityEngine.Canvas>();
         canvas.worldCamera = UnityEngine.Camera.main;
         go.AddComponent<CanvasScaler>();
