@@ -81,6 +81,7 @@ public class JobTestsMenu : GameTest
             Assert.Equal(1f, food.localScale.x, 2);
         }
         Assert.Equal("LogoIn", Find("logo").GetComponent<Animator>().lastTrigger);
+        Assert.Equal(new Vector3(0f, -150f), Find("PlayButton").transform.localPosition);
 
         Play("wait 2");
         Assert.False(Moves(0.1f, Find("food0").transform, Find("food1").transform));
@@ -153,14 +154,19 @@ public class JobTestsMenu : GameTest
         Assert.NotNull(Find("finger"));
         Assert.True(Moves(3f, title));
 
+        // Each drag goes part of the way; the release finishes the turn.
         Transform paper1 = book.papers[0];
-        Turn(1);
+        Play("press BookRight", "move 1.7 -0.5");
+        Assert.InRange(paper1.localScale.x, 0f, 0.9f);
+        Play("release", "wait 0.5");
         Assert.Equal(1f, paper1.localScale.x, 2);
         Assert.Null(Find("finger"));
         Play("wait 1");
         Assert.False(Moves(3f, title));
 
-        Play("press BookLeft", "move 3 -0.5", "release", "wait 0.5");
+        Play("press BookLeft", "move -1.7 -0.5");
+        Assert.InRange(paper1.localScale.x, -0.9f, 0f);
+        Play("release", "wait 0.5");
         Assert.Equal(-1f, paper1.localScale.x, 2);
     }
 
