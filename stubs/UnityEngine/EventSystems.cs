@@ -214,7 +214,15 @@ namespace UnityEngine.EventSystems
         {
             foreach (T h in Handlers<T>(go))
             {
-                call(h);
+                // As in Unity, a handler's exception is logged and the other handlers still run.
+                try
+                {
+                    call(h);
+                }
+                catch (System.Exception e)
+                {
+                    Debug.LogError(e.ToString());
+                }
             }
         }
 
