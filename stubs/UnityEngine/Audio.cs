@@ -20,13 +20,12 @@ namespace UnityEngine
     {
         bool playing;
         float playEnd;
-        float oneShotEnd = float.NegativeInfinity;
 
         public AudioClip clip { get; set; }
         public bool loop { get; set; }
         public float volume { get; set; } = 1f;
 
-        public bool isPlaying => (playing && clip != null && (loop || Time.time < playEnd)) || Time.time < oneShotEnd;
+        public bool isPlaying => (playing && clip != null && (loop || Time.time < playEnd));
 
         public void Play()
         {
@@ -37,16 +36,8 @@ namespace UnityEngine
         public void Stop()
         {
             playing = false;
-            oneShotEnd = float.NegativeInfinity;
         }
 
-        public void PlayOneShot(AudioClip clip, float volumeScale = 1f)
-        {
-            if (clip != null)
-            {
-                oneShotEnd = Mathf.Max(oneShotEnd, Time.time + clip.length);
-            }
-        }
     }
 
     public static class AudioListener

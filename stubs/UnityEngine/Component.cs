@@ -36,6 +36,5 @@ namespace UnityEngine
             }
         }
 
-        public bool isActiveAndEnabled => on && go.activeInHierarchy;
     }
 }

@@ -59,7 +59,6 @@ namespace UnityEngine.EventSystems
         public Vector2 position { get; set; }
         /// <summary>Movement since the previous event of this press.</summary>
         public Vector2 delta { get; set; }
-        public Vector2 pressPosition { get; set; }
     }
 
     /// <summary>current is the most recently enabled event system still enabled.</summary>
@@ -104,7 +103,7 @@ namespace UnityEngine.EventSystems
 
         public static void Press(GameObject go, Vector2 screenPos)
         {
-            data = new PointerEventData(EventSystem.current) { position = screenPos, pressPosition = screenPos };
+            data = new PointerEventData(EventSystem.current) { position = screenPos };
             moved = dragging = false;
             pressed = Send<IPointerDownHandler>(go, h => h.OnPointerDown(data)) ?? HandlerObject<IPointerClickHandler>(go);
             clickTarget = HandlerObject<IPointerClickHandler>(go);

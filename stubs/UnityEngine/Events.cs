@@ -28,11 +28,6 @@ namespace UnityEngine.Events
             return listeners.ToArray();
         }
 
-        public void RemoveAllListeners()
-        {
-            listeners.Clear();
-        }
-
         /// <summary>
         /// A copy of this event (same runtime type) with its own copy of the listener list, used by
         /// Object.Instantiate when it copies a component's fields. When remap is given, each listener

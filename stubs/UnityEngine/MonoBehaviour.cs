@@ -26,8 +26,6 @@ namespace UnityEngine
             return routine is IEnumerator e ? StartCoroutine(e) : null;
         }
 
-        public void StopCoroutine(Coroutine routine) { if (!(routine is null)) Engine.Stop(routine); }
-        public void StopAllCoroutines() { Engine.StopCoroutines(this); }
     }
 
     /// <summary>A data asset.</summary>

@@ -29,7 +29,6 @@ namespace UnityEngine
                         string key = System.Uri.UnescapeDataString(f[1]), v = System.Uri.UnescapeDataString(f[2]);
                         var inv = System.Globalization.CultureInfo.InvariantCulture;
                         if (f[0] == "i") values[key] = int.Parse(v, inv);
-                        else if (f[0] == "f") values[key] = float.Parse(v, inv);
                         else values[key] = v;
                     }
                 }
@@ -40,13 +39,10 @@ namespace UnityEngine
         static T Get<T>(string key, T defaultValue) => Values.TryGetValue(key, out object v) && v is T t ? t : defaultValue;
 
         public static int GetInt(string key, int defaultValue = 0) => Get(key, defaultValue);
-        public static float GetFloat(string key, float defaultValue = 0f) => Get(key, defaultValue);
         public static string GetString(string key, string defaultValue = "") => Get(key, defaultValue);
         public static void SetInt(string key, int value) { Values[key] = value; }
-        public static void SetFloat(string key, float value) { Values[key] = value; }
         public static void SetString(string key, string value) { Values[key] = value ?? ""; }
         public static bool HasKey(string key) => Values.ContainsKey(key);
-        public static void DeleteKey(string key) { Values.Remove(key); }
         public static void DeleteAll() { Values.Clear(); }
 
         public static void Save()
@@ -54,7 +50,7 @@ namespace UnityEngine
             var lines = new List<string>();
             foreach (var kv in Values)
             {
-                string type = kv.Value is int ? "i" : kv.Value is float ? "f" : "s";
+                string type = kv.Value is int ? "i" : "s";
                 string v = System.Convert.ToString(kv.Value, System.Globalization.CultureInfo.InvariantCulture);
                 lines.Add(type + "\t" + System.Uri.EscapeDataString(kv.Key) + "\t" + System.Uri.EscapeDataString(v));
             }

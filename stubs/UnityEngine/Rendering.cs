@@ -66,7 +66,6 @@ namespace UnityEngine
     {
         public Shader shader { get; set; }
         public Color color { get; set; } = Color.white;
-        public Texture mainTexture { get; set; }
 
         public Material(Shader shader)
         {
@@ -78,7 +77,6 @@ namespace UnityEngine
         {
             shader = source.shader;
             color = source.color;
-            mainTexture = source.mainTexture;
             name = source.name;
         }
     }
@@ -87,7 +85,6 @@ namespace UnityEngine
     {
         public Texture2D texture { get; private set; }
         public Rect rect { get; private set; }
-        public Rect textureRect => rect;
         /// <summary>The pivot in pixels from the rect's bottom-left corner.</summary>
         public Vector2 pivot { get; private set; }
         public float pixelsPerUnit { get; private set; }
@@ -159,22 +156,6 @@ namespace UnityEngine
             this.height = height;
             this.format = format;
             pixels = new Color[width * height];
-        }
-
-        public Color GetPixel(int x, int y)
-        {
-            // Outside the texture the coordinates repeat (the default wrap mode).
-            x = ((x % width) + width) % width;
-            y = ((y % height) + height) % height;
-            return pixels[y * width + x];
-        }
-
-        public void SetPixel(int x, int y, Color color)
-        {
-            if (x >= 0 && y >= 0 && x < width && y < height)
-            {
-                pixels[y * width + x] = color;
-            }
         }
 
         public Color[] GetPixels()

@@ -13,9 +13,6 @@ namespace UnityEngine
     public class CanvasGroup : Behaviour
     {
         public float alpha { get; set; } = 1f;
-        /// <summary>False: the selectables below are not interactable.</summary>
-        public bool interactable { get; set; } = true;
-        public bool blocksRaycasts { get; set; } = true;
     }
 
     public static class RectTransformUtility
@@ -94,32 +91,12 @@ namespace UnityEngine.UI
         public string text { get; set; } = "";
     }
 
-    /// <summary>A pointer press on it selects it (EventSystem.currentSelectedGameObject) while it is interactable.</summary>
+    /// <summary>A pointer press on it selects it (EventSystem.currentSelectedGameObject).</summary>
     public class Selectable : MonoBehaviour, IPointerDownHandler
     {
-        public bool interactable { get; set; } = true;
-
-        /// <summary>Interactable, and no enabled CanvasGroup on it or above it says otherwise.</summary>
-        public bool IsInteractable()
-        {
-            if (!interactable)
-            {
-                return false;
-            }
-            for (Transform t = transform; t != null; t = t.parent)
-            {
-                CanvasGroup group = t.GetComponent<CanvasGroup>();
-                if (group != null && group.enabled && !group.interactable)
-                {
-                    return false;
-                }
-            }
-            return true;
-        }
-
         public virtual void OnPointerDown(PointerEventData eventData)
         {
-            if (IsInteractable() && EventSystem.current != null)
+            if (EventSystem.current != null)
             {
                 EventSystem.current.SetSelectedGameObject(gameObject);
             }
@@ -134,10 +111,10 @@ namespace UnityEngine.UI
 
         public ButtonClickedEvent onClick { get; set; } = new ButtonClickedEvent();
 
-        /// <summary>Runs onClick when the button is active, enabled and interactable.</summary>
+        /// <summary>Runs onClick when the button is active and enabled.</summary>
         public virtual void OnPointerClick(PointerEventData eventData)
         {
-            if (enabled && gameObject.activeInHierarchy && IsInteractable())
+            if (enabled && gameObject.activeInHierarchy)
             {
                 onClick.Invoke();
             }
