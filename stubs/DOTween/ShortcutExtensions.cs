@@ -12,8 +12,6 @@ namespace DG.Tweening
 
     public static class ShortcutExtensions
     {
-        static readonly System.Random rng = new System.Random();
-
         static Tweener F(object target, System.Func<float> get, System.Action<float> set, float end, float d)
         {
             return new Tweener(target, d, rel =>
@@ -28,8 +26,19 @@ namespace DG.Tweening
             return new Tweener(target, d, rel =>
             {
                 Vector3 s = get(), e = rel ? s + end : end;
-                return p => set(s + (e - s) * p);
+                return p => set(Vector3.LerpUnclamped(s, e, p));
             });
+        }
+
+        // One axis (0 x, 1 y, 2 z) of a vector value; the others stay as they are at each step.
+        static Tweener Axis(object target, System.Func<Vector3> get, System.Action<Vector3> set, int axis, float end, float d)
+        {
+            return F(target, () => get()[axis], a =>
+            {
+                Vector3 v = get();
+                v[axis] = a;
+                set(v);
+            }, end, d);
         }
 
         // Position
@@ -41,12 +50,12 @@ namespace DG.Tweening
 
         public static Tweener DOMoveX(this Transform t, float endValue, float duration, bool snapping = false)
         {
-            return F(t, () => t.position.x, x => { Vector3 v = t.position; v.x = x; t.position = v; }, endValue, duration);
+            return Axis(t, () => t.position, v => t.position = v, 0, endValue, duration);
         }
 
         public static Tweener DOMoveY(this Transform t, float endValue, float duration, bool snapping = false)
         {
-            return F(t, () => t.position.y, y => { Vector3 v = t.position; v.y = y; t.position = v; }, endValue, duration);
+            return Axis(t, () => t.position, v => t.position = v, 1, endValue, duration);
         }
 
         public static Tweener DOLocalMove(this Transform t, Vector3 endValue, float duration, bool snapping = false)
@@ -56,17 +65,17 @@ namespace DG.Tweening
 
         public static Tweener DOLocalMoveX(this Transform t, float endValue, float duration, bool snapping = false)
         {
-            return F(t, () => t.localPosition.x, x => { Vector3 v = t.localPosition; v.x = x; t.localPosition = v; }, endValue, duration);
+            return Axis(t, () => t.localPosition, v => t.localPosition = v, 0, endValue, duration);
         }
 
         public static Tweener DOLocalMoveY(this Transform t, float endValue, float duration, bool snapping = false)
         {
-            return F(t, () => t.localPosition.y, y => { Vector3 v = t.localPosition; v.y = y; t.localPosition = v; }, endValue, duration);
+            return Axis(t, () => t.localPosition, v => t.localPosition = v, 1, endValue, duration);
         }
 
         public static Tweener DOLocalMoveZ(this Transform t, float endValue, float duration, bool snapping = false)
         {
-            return F(t, () => t.localPosition.z, z => { Vector3 v = t.localPosition; v.z = z; t.localPosition = v; }, endValue, duration);
+            return Axis(t, () => t.localPosition, v => t.localPosition = v, 2, endValue, duration);
         }
 
         public static Tweener DOJump(this Transform t, Vector3 endValue, float jumpPower, int numJumps, float duration, bool snapping = false)
@@ -89,7 +98,7 @@ namespace DG.Tweening
                 {
                     float f = p * jumps;
                     f -= (float)System.Math.Floor(f);
-                    Vector3 v = s + (end - s) * p;
+                    Vector3 v = Vector3.LerpUnclamped(s, end, p);
                     v.y += 4f * power * f * (1f - f);
                     if (local) t.localPosition = v;
                     else t.position = v;
@@ -111,7 +120,7 @@ namespace DG.Tweening
             }).SetEase(Ease.Linear);
         }
 
-        static float R() { return (float)rng.NextDouble() * 2f - 1f; }
+        static float R() { return Random.Range(-1f, 1f); }
 
         /// <summary>World path from the current position through the waypoints, at an even speed.</summary>
         public static Tweener DOPath(this Transform t, Vector3[] path, float duration, PathType pathType, PathMode pathMode, int resolution, Color gizmoColor)
@@ -135,7 +144,7 @@ namespace DG.Tweening
             while (i < n && len[i] < d) i++;
             float seg = len[i] - len[i - 1], u = seg > 0 ? (d - len[i - 1]) / seg : 1f;
             Vector3 a = pts[i - 1], b = pts[i];
-            if (!curve) return a + (b - a) * u;
+            if (!curve) return Vector3.LerpUnclamped(a, b, u);
             Vector3 a0 = i > 1 ? pts[i - 2] : a, b1 = i < n ? pts[i + 1] : b;
             return (a * 2f + (b - a0) * u + (a0 * 2f - a * 5f + b * 4f - b1) * (u * u) + (a * 3f - a0 - b * 3f + b1) * (u * u * u)) * 0.5f;
         }
@@ -188,12 +197,12 @@ namespace DG.Tweening
 
         public static Tweener DOScaleX(this Transform t, float endValue, float duration)
         {
-            return F(t, () => t.localScale.x, x => { Vector3 v = t.localScale; v.x = x; t.localScale = v; }, endValue, duration);
+            return Axis(t, () => t.localScale, v => t.localScale = v, 0, endValue, duration);
         }
 
         public static Tweener DOScaleY(this Transform t, float endValue, float duration)
         {
-            return F(t, () => t.localScale.y, y => { Vector3 v = t.localScale; v.y = y; t.localScale = v; }, endValue, duration);
+            return Axis(t, () => t.localScale, v => t.localScale = v, 1, endValue, duration);
         }
 
         // UI positions
@@ -203,18 +212,18 @@ namespace DG.Tweening
             return new Tweener(t, duration, rel =>
             {
                 Vector2 s = t.anchoredPosition, e = rel ? s + endValue : endValue;
-                return p => t.anchoredPosition = s + (e - s) * p;
+                return p => t.anchoredPosition = Vector2.LerpUnclamped(s, e, p);
             });
         }
 
         public static Tweener DOAnchorPosX(this RectTransform t, float endValue, float duration, bool snapping = false)
         {
-            return F(t, () => t.anchoredPosition.x, x => { Vector2 v = t.anchoredPosition; v.x = x; t.anchoredPosition = v; }, endValue, duration);
+            return Axis(t, () => t.anchoredPosition, v => t.anchoredPosition = v, 0, endValue, duration);
         }
 
         public static Tweener DOAnchorPosY(this RectTransform t, float endValue, float duration, bool snapping = false)
         {
-            return F(t, () => t.anchoredPosition.y, y => { Vector2 v = t.anchoredPosition; v.y = y; t.anchoredPosition = v; }, endValue, duration);
+            return Axis(t, () => t.anchoredPosition, v => t.anchoredPosition = v, 1, endValue, duration);
         }
 
         // Colour and alpha
@@ -238,8 +247,8 @@ namespace DG.Tweening
         {
             return new Tweener(r, duration, rel =>
             {
-                Color s = r.color, e = endValue;
-                return p => r.color = new Color(s.r + (e.r - s.r) * p, s.g + (e.g - s.g) * p, s.b + (e.b - s.b) * p, s.a + (e.a - s.a) * p);
+                Color s = r.color;
+                return p => r.color = Color.LerpUnclamped(s, endValue, p);
             });
         }
 

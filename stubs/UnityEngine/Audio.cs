@@ -4,14 +4,13 @@ namespace UnityEngine
     public class AudioClip : Object
     {
         public int samples { get; private set; }
-        public int channels { get; private set; }
         public int frequency { get; private set; }
         /// <summary>Length in seconds.</summary>
         public float length => frequency > 0 ? (float)samples / frequency : 0f;
 
         public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
         {
-            return new AudioClip { name = name, samples = lengthSamples, channels = channels, frequency = frequency };
+            return new AudioClip { name = name, samples = lengthSamples, frequency = frequency };
         }
     }
 
@@ -25,7 +24,7 @@ namespace UnityEngine
         public bool loop { get; set; }
         public float volume { get; set; } = 1f;
 
-        public bool isPlaying => (playing && clip != null && (loop || Time.time < playEnd));
+        public bool isPlaying => playing && clip != null && (loop || Time.time < playEnd);
 
         public void Play()
         {
@@ -37,7 +36,6 @@ namespace UnityEngine
         {
             playing = false;
         }
-
     }
 
     public static class AudioListener

@@ -16,7 +16,7 @@ namespace UnityEngine
             {
                 foreach (Camera c in Object.FindObjectsOfType<Camera>())
                 {
-                    if (c.enabled && c.gameObject.activeInHierarchy && c.gameObject.tag == "MainCamera") return c;
+                    if (c.enabled && c.gameObject.tag == "MainCamera") return c;
                 }
                 return null;
             }

@@ -35,6 +35,5 @@ namespace UnityEngine
                 if (this is MonoBehaviour m) Engine.Refresh(m);
             }
         }
-
     }
 }

@@ -105,8 +105,9 @@ namespace UnityEngine.EventSystems
         {
             data = new PointerEventData(EventSystem.current) { position = screenPos };
             moved = dragging = false;
-            pressed = Send<IPointerDownHandler>(go, h => h.OnPointerDown(data)) ?? HandlerObject<IPointerClickHandler>(go);
+            pressed = Send<IPointerDownHandler>(go, h => h.OnPointerDown(data));
             clickTarget = HandlerObject<IPointerClickHandler>(go);
+            pressed = pressed ?? clickTarget;
             dragTarget = HandlerObject<IDragHandler>(go);
         }
 

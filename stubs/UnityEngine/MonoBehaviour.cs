@@ -25,7 +25,6 @@ namespace UnityEngine
             object routine = m != null ? Engine.Call(m, this) : Engine.Call(Engine.FindMethod(GetType(), methodName, 1), this, new[] { value });
             return routine is IEnumerator e ? StartCoroutine(e) : null;
         }
-
     }
 
     /// <summary>A data asset.</summary>

@@ -9,17 +9,14 @@ namespace UnityEngine
     /// </summary>
     public class WWW : CustomYieldInstruction, System.IDisposable
     {
-        public string url { get; private set; }
-        public byte[] bytes { get; private set; }
+        byte[] bytes;
         public string error { get; private set; }
         public bool isDone => true;
-        public string text => System.Text.Encoding.UTF8.GetString(bytes);
 
         public override bool keepWaiting => false;
 
         public WWW(string url)
         {
-            this.url = url;
             bytes = new byte[0];
             try
             {

@@ -54,7 +54,7 @@ namespace UnityEngine
     {
         public static bool Raycast(Ray ray, out RaycastHit hitInfo) => Raycast(ray, out hitInfo, float.PositiveInfinity);
 
-        // Nearest enabled, active box collider the ray meets within maxDistance.
+        // Nearest enabled box collider of an active object the ray meets within maxDistance.
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
         {
             hitInfo = default(RaycastHit);
@@ -62,7 +62,7 @@ namespace UnityEngine
             bool found = false;
             foreach (BoxCollider2D c in Object.FindObjectsOfType<BoxCollider2D>())
             {
-                if (!c.enabled || !c.gameObject.activeInHierarchy) continue;
+                if (!c.enabled) continue;
                 float d;
                 if (c.bounds.IntersectRay(ray, out d) && d <= best)
                 {

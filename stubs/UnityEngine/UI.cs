@@ -57,17 +57,8 @@ namespace UnityEngine.UI
 
     public abstract class Graphic : MonoBehaviour
     {
-        static Material defaultMaterial;
-        Material mat;
-
         public Color color { get; set; } = Color.white;
-
-        /// <summary>The UI default material unless one was set.</summary>
-        public Material material
-        {
-            get { return mat ?? (defaultMaterial ?? (defaultMaterial = new Material(Shader.Find("UI/Default")))); }
-            set { mat = value; }
-        }
+        public Material material { get; set; }
 
         public RectTransform rectTransform => transform as RectTransform;
     }
@@ -131,19 +122,6 @@ namespace UnityEngine.UI
         /// </summary>
         public float verticalNormalizedPosition
         {
-            get
-            {
-                float viewMin, viewSize, contentMin, contentSize;
-                if (!Extents(out viewMin, out viewSize, out contentMin, out contentSize))
-                {
-                    return 0f;
-                }
-                if (contentSize <= viewSize)
-                {
-                    return viewMin > contentMin ? 1f : 0f;
-                }
-                return (viewMin - contentMin) / (contentSize - viewSize);
-            }
             set
             {
                 float viewMin, viewSize, contentMin, contentSize;
