@@ -7,14 +7,11 @@ using UnityEngine.UI;
 
 public static class FryLayouts
 {
-    static readonly string[] Foods = { "bacon", "calamari", "chicken-drumstick", "cod-fillet", "mozzarella-cheese-sticks",
-        "popcorn-chicken", "onion-flower", "shrimp", "potato-wedges", "wings" };
-
     static readonly string[] Decorations = { "plate", "sauce", "drink", "side-dish" };
 
     public static void Register()
     {
-        foreach (string food in Foods)
+        foreach (string food in Layouts.Foods)
         {
             Kit.Sprites("FryFood/food/" + food + "0");
             Engine.RegisterPrefab("Prefabs/FoodFrying/" + food + "Frying", () => Frying(food));
@@ -37,37 +34,29 @@ public static class FryLayouts
         c.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(c, value);
     }
 
-    /// <summary>A sprite without a collider.</summary>
-    static SpriteRenderer Pic(string name, Transform parent, float x, float y, float w, float h, float alpha = 1f)
-    {
-        SpriteRenderer sr = Kit.Obj(name, parent, x, y).Add<SpriteRenderer>(s => s.sprite = Kit.Blank(w, h));
-        sr.color = new Color(1f, 1f, 1f, alpha);
-        return sr;
-    }
-
     /// <summary>The fryer: the switch lights it, the plate flies in and tips the pieces into the oil, the basket lifts them out.</summary>
     static void FryFood()
     {
         Kit.Camera();
         Kit.Obj("AndroidBackKey").Add<AndroidBackKeyComponent>();
-        Pic("fryBackground", null, 0f, 0f, 17.8f, 10f).transform.position = new Vector3(0f, 0f, 5f);
+        Kit.Pic("fryBackground", null, 0f, 0f, 17.8f, 10f).transform.position = new Vector3(0f, 0f, 5f);
 
         Transform machine = Kit.Obj("machine").transform;
-        Pic("fryer", machine, 0f, -1.6f, 7f, 3f);
-        SpriteRenderer oil = Pic("oil", machine, 0f, -0.3f, 5f, 1.2f);
-        SpriteRenderer oilAni = Pic("oilAni", machine, 0f, -0.1f, 5f, 1f);
+        Kit.Pic("fryer", machine, 0f, -1.6f, 7f, 3f);
+        SpriteRenderer oil = Kit.Pic("oil", machine, 0f, -0.3f, 5f, 1.2f);
+        SpriteRenderer oilAni = Kit.Pic("oilAni", machine, 0f, -0.1f, 5f, 1f);
         oilAni.Add<FrameAnimation>(c => { c.sprites = new[] { oil.sprite, Kit.Blank(5f, 1.1f), oil.sprite }; c.duration = 0.15f; });
         oilAni.gameObject.SetActive(false);
         GameObject frying = Kit.Obj("foodFrying", machine);
         frying.Add<BoxCollider2D>(c => { c.size = new Vector2(4f, 1.5f); c.enabled = false; });
-        Transform frameTop = Pic("frameTop", machine, 0f, -0.4f, 4.4f, 0.3f).transform;
+        Transform frameTop = Kit.Pic("frameTop", machine, 0f, -0.4f, 4.4f, 0.3f).transform;
         frameTop.localPosition = new Vector3(0f, -0.4f, -0.2f);
         SpriteRenderer frame = Kit.Spr("frame", machine, 0f, -0.4f, 4.4f, 1.4f);
         Set(frame.Add<FrameMove>(), "moveTogetherTransforms", new[] { frameTop, frying.transform });
         SpriteRenderer switcher = Kit.Spr("switch", machine, 2.8f, -2.5f, 0.8f, 0.8f);
         switcher.Add<TouchMoveEvent>(c => c.isCanDrag = false);
-        SpriteRenderer fingerSwitch = Pic("fingerSwitch", machine, 3.1f, -2.8f, 0.6f, 0.6f);
-        SpriteRenderer lamp = Pic("lamp", machine, 2.8f, -1.9f, 0.4f, 0.4f);
+        SpriteRenderer fingerSwitch = Kit.Pic("fingerSwitch", machine, 3.1f, -2.8f, 0.6f, 0.6f);
+        SpriteRenderer lamp = Kit.Pic("lamp", machine, 2.8f, -1.9f, 0.4f, 0.4f);
         lamp.gameObject.SetActive(false);
         ParticleSystem oilParticle = Kit.Obj("oilParticle", machine, 0f, 0f).Add<ParticleSystem>();
         ParticleSystem smokeParticle = Kit.Obj("smokeParticle", machine, 0f, 1f).Add<ParticleSystem>();
@@ -76,7 +65,7 @@ public static class FryLayouts
         plate.Add<DOTweenPath>(c => c.wps = new List<Vector3> { new Vector3(-8f, -1.8f, 0f), new Vector3(-5.5f, -3f, 0f) });
         plate.Add<FoodController>(c => c.foodFryingContainer = frying.transform);
 
-        SpriteRenderer fried = Pic("fryedFoodPlate", null, 11f, 1.8f, 3f, 1f);
+        SpriteRenderer fried = Kit.Pic("fryedFoodPlate", null, 11f, 1.8f, 3f, 1f);
         fried.Add<DOTweenAnimation>(c =>
         {
             c.animationType = DOTweenAnimationType.Move;
@@ -116,7 +105,7 @@ public static class FryLayouts
     /// <summary>A puff of smoke over the burnt batch, with a burst of smoke particles.</summary>
     static GameObject FailedSmoke()
     {
-        SpriteRenderer smoke = Pic("fryFailedSmoke", null, 0f, 0.5f, 4f, 3f, 0f);
+        SpriteRenderer smoke = Kit.Pic("fryFailedSmoke", null, 0f, 0.5f, 4f, 3f, 0f);
         smoke.transform.localScale = new Vector3(0.4f, 0.4f, 1f);
         smoke.Add<SmokeController>();
         GameObject burst = Kit.Obj("smokeBurst", smoke.transform);
@@ -208,17 +197,17 @@ public static class FryLayouts
         Transform layer = Kit.Obj("EatGameLayer", root.transform).transform;
         Canvas canvas = Kit.Canvas("Canvas", root.transform);
         layer.Add<Native2DLayerScaler>(c => c.referenceCanvas = canvas.GetComponent<CanvasScaler>());
-        Pic("eatBackground", layer, 0f, 0f, 17.8f, 10f).transform.localPosition = new Vector3(0f, 0f, 5f);
-        SpriteRenderer plate = Pic("eatPlate", layer, 0f, -0.5f, 6f, 4f);
+        Kit.Pic("eatBackground", layer, 0f, 0f, 17.8f, 10f).transform.localPosition = new Vector3(0f, 0f, 5f);
+        SpriteRenderer plate = Kit.Pic("eatPlate", layer, 0f, -0.5f, 6f, 4f);
         plate.transform.localPosition = new Vector3(0f, -0.5f, 1f);
         plate.transform.localScale = new Vector3(0.8f, 0.8f, 1f);
         SpriteRenderer food = Kit.Spr("food", layer, 0f, -0.3f, 3f, 2f);
         Painter painter = food.Add<Painter>();
         food.Add<TouchEat>(c => { c.painter = painter; c.eatShapeTex = Kit.Blank(0.6f, 0.6f).texture; });
-        Pic("eatSauce", layer, -4f, -2f, 1.5f, 1.2f);
-        Pic("eatSideDish", layer, 3.4f, -2.6f, 1.8f, 1.2f);
+        Kit.Pic("eatSauce", layer, -4f, -2f, 1.5f, 1.2f);
+        Kit.Pic("eatSideDish", layer, 3.4f, -2.6f, 1.8f, 1.2f);
         SpriteRenderer glass = Kit.Spr("glass", layer, 5.5f, -0.5f, 1.4f, 2.6f);
-        SpriteRenderer drink = Pic("drink", glass.transform, 0f, -0.1f, 1.2f, 2.2f);
+        SpriteRenderer drink = Kit.Pic("drink", glass.transform, 0f, -0.1f, 1.2f, 2.2f);
         glass.Add<TouchDrink>(c => c.transfomrWithDrinkSprite = drink.transform);
 
         Transform ct = canvas.transform;

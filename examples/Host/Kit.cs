@@ -45,13 +45,20 @@ public static class Kit
         return go;
     }
 
+    /// <summary>A sprite object with a blank w x h sprite of that alpha, without a collider.</summary>
+    public static SpriteRenderer Pic(string name, Transform parent, float x, float y, float w, float h, float alpha = 1f)
+    {
+        SpriteRenderer sr = Obj(name, parent, x, y).AddComponent<SpriteRenderer>();
+        sr.sprite = Blank(w, h);
+        sr.color = new Color(1f, 1f, 1f, alpha);
+        return sr;
+    }
+
     /// <summary>A sprite object with a blank w x h sprite and a box collider of that size.</summary>
     public static SpriteRenderer Spr(string name, Transform parent = null, float x = 0f, float y = 0f, float w = 1f, float h = 1f)
     {
-        GameObject go = Obj(name, parent, x, y);
-        SpriteRenderer sr = go.AddComponent<SpriteRenderer>();
-        sr.sprite = Blank(w, h);
-        go.AddComponent<BoxCollider2D>().size = new Vector2(w, h);
+        SpriteRenderer sr = Pic(name, parent, x, y, w, h);
+        sr.gameObject.AddComponent<BoxCollider2D>().size = new Vector2(w, h);
         return sr;
     }
 

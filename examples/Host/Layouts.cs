@@ -3,6 +3,10 @@ public static class Layouts
 {
     public const string FirstScene = "Loading";
 
+    /// <summary>The ten foods, in the game's order (GlobalDataManager.foodIndex).</summary>
+    public static readonly string[] Foods = { "bacon", "calamari", "chicken-drumstick", "cod-fillet", "mozzarella-cheese-sticks",
+        "popcorn-chicken", "onion-flower", "shrimp", "potato-wedges", "wings" };
+
     static bool registered;
 
     public static void RegisterAll()

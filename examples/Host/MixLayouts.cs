@@ -4,8 +4,7 @@ using UnityEngine.Events;
 
 public static class MixLayouts
 {
-    // The ten foods in GlobalDataManager's order, and how many pieces each plate holds.
-    static readonly string[] foods = { "bacon", "calamari", "chicken-drumstick", "cod-fillet", "mozzarella-cheese-sticks", "popcorn-chicken", "onion-flower", "shrimp", "potato-wedges", "wings" };
+    // How many pieces each food's plate holds, in the order of Layouts.Foods.
     static readonly int[] pieces = { 3, 4, 3, 2, 4, 4, 1, 4, 4, 4 };
     const float PieceW = 0.9f, PieceH = 0.6f;
 
@@ -13,10 +12,9 @@ public static class MixLayouts
     {
         Engine.RegisterScene("FoodMix", FoodMix);
         Engine.RegisterScene("MakePowder", MakePowder);
-        Kit.Sprites("UI/finger1");
-        for (int i = 0; i < foods.Length; i++)
+        for (int i = 0; i < Layouts.Foods.Length; i++)
         {
-            string name = foods[i];
+            string name = Layouts.Foods[i];
             int n = pieces[i];
             Kit.Sprites("CoatePowder/food/" + name + "0");
             Engine.RegisterPrefab("Prefabs/FoodBeforeDip/" + name + "BeforeDipInPlate", () => BeforeDip(name, n));
@@ -110,9 +108,7 @@ public static class MixLayouts
             // The fried and the burnt look, see-through until frying fades one in.
             foreach (string look in new[] { "fryok", "failed" })
             {
-                SpriteRenderer sr = Kit.Obj(look, piece.transform).AddComponent<SpriteRenderer>();
-                sr.sprite = Kit.Blank(PieceW, PieceH);
-                sr.color = new Color(1f, 1f, 1f, 0f);
+                Kit.Pic(look, piece.transform, 0f, 0f, PieceW, PieceH, 0f);
             }
         }
         return root;

@@ -14,12 +14,6 @@ public class DragRuleTests : GameTest
         });
     }
 
-    static void AssertAt(float x, float y, Transform t)
-    {
-        Assert.Equal(x, t.position.x, 2);
-        Assert.Equal(y, t.position.y, 2);
-    }
-
     [Fact]
     public void TouchMove_DropNearTargetMovesThere_ElsewhereGoesBack_StillStays()
     {
@@ -36,21 +30,21 @@ public class DragRuleTests : GameTest
         Engine.Frame();
 
         Play("press near", "move 3 0", "release", "wait 0.6");
-        AssertAt(3f, 0f, near.transform);
+        AssertAt(3f, 0f, near.transform.position);
         Assert.Equal(1, arrived);
         Assert.False(near.GetComponent<BoxCollider2D>().enabled);
 
         Play("press back", "move 0 2", "release");
         Assert.True(back.transform.position.x > -1f);
         Play("wait 0.6");
-        AssertAt(-3f, 2f, back.transform);
+        AssertAt(-3f, 2f, back.transform.position);
         Assert.Equal(1, returned);
 
         Play("press still", "move 0 -2", "release");
         Vector3 dropped = still.transform.position;
         Assert.True(dropped.x > -1f);
         Play("wait 0.6");
-        AssertAt(dropped.x, -2f, still.transform);
+        AssertAt(dropped.x, -2f, still.transform.position);
         Assert.Equal(1, arrived);
         Assert.Equal(1, returned);
     }
@@ -124,11 +118,11 @@ public class DragRuleTests : GameTest
         move.frameMoveDoneEvent.AddListener(() => done++);
 
         Play("press frame", "move 0.5 0.5", "release");
-        AssertAt(0f, -0.4f, frame);
+        AssertAt(0f, -0.4f, frame.position);
 
         move.Play();
         Play("press frame", "move 1 -1.4");
-        AssertAt(0f, -0.4f, frame);
+        AssertAt(0f, -0.4f, frame.position);
 
         float topY = top.position.y;
         Play("move 1 0.1");

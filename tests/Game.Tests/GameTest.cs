@@ -54,6 +54,17 @@ public abstract class GameTest
         return sw.ToString();
     }
 
+    protected static string Scene()
+    {
+        return SceneManager.GetActiveScene().name;
+    }
+
+    protected static void AssertAt(float x, float y, Vector3 p)
+    {
+        Assert.Equal(x, p.x, 2);
+        Assert.Equal(y, p.y, 2);
+    }
+
     protected static GameObject Find(string path)
     {
         return GameObject.Find(path);

@@ -1,17 +1,10 @@
 using System.Linq;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
 
 /// <summary>The kitchen steps (batter, coat, pour) and the moves and effects they rest on.</summary>
 public class JobTestsKitchen : GameTest
 {
-    static void AssertAt(float x, float y, Vector3 p)
-    {
-        Assert.Equal(x, p.x, 2);
-        Assert.Equal(y, p.y, 2);
-    }
-
     /// <summary>Runs frames for the seconds; returns the lowest y scale each transform had meanwhile.</summary>
     static float[] LowestScaleY(float seconds, params Transform[] ts)
     {
@@ -52,7 +45,7 @@ public class JobTestsKitchen : GameTest
         }
         Assert.Equal(3, Find("foodDippedPlate").transform.childCount);
         Play("wait 6.5");
-        Assert.Equal("MakePowder", SceneManager.GetActiveScene().name);
+        Assert.Equal("MakePowder", Scene());
     }
 
     [Fact]
@@ -73,7 +66,7 @@ public class JobTestsKitchen : GameTest
         AssertAt(0.4f, 0f, Find("bacon1").transform.position);
         AssertAt(-0.4f, -1f, Find("bacon2").transform.position);
         Play("wait 4");
-        Assert.Equal("FryFood", SceneManager.GetActiveScene().name);
+        Assert.Equal("FryFood", Scene());
     }
 
     [Fact]

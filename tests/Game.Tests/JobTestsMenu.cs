@@ -1,6 +1,5 @@
 using System.Linq;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
@@ -8,11 +7,6 @@ using Xunit;
 public class JobTestsMenu : GameTest
 {
     const string TurnPage = "press BookRight|move -3 -0.5|release|wait 0.5";
-
-    static string Scene()
-    {
-        return SceneManager.GetActiveScene().name;
-    }
 
     static float Alpha(string path)
     {

@@ -1,6 +1,5 @@
 using System.Linq;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
@@ -30,7 +29,7 @@ public class JobTestsTable : GameTest
         Assert.NotNull(Find("fryedFoodPlate").transform.Find("baconAfterDip(Clone)"));
         Assert.Null(Find("fryFailedSmoke(Clone)"));
         Play("wait 4");
-        Assert.Equal("Decoration", SceneManager.GetActiveScene().name);
+        Assert.Equal("Decoration", Scene());
     }
 
     [Fact]
@@ -72,13 +71,13 @@ public class JobTestsTable : GameTest
         Play("click Next", "wait 3.5", "click " + Eat + "next", "wait 0.3");
         Assert.True(Find(Eat + "whiteMask").GetComponent<Image>().color.a > 0.5f);
         Play("wait 1");
-        Assert.Equal("ChooseScene", SceneManager.GetActiveScene().name);
+        Assert.Equal("ChooseScene", Scene());
 
         OpenEatLayer();
         Play("click " + Eat + "home", "wait 0.5");
         Assert.Contains("start over", Find("StartOverDialog(Clone)/DialogCanvas/content/Text").GetComponent<Text>().text);
         Play("click StartOverDialog(Clone)/DialogCanvas/content/OkButton", "wait 2");
-        Assert.Equal("HomeScene", SceneManager.GetActiveScene().name);
+        Assert.Equal("HomeScene", Scene());
     }
 
     [Fact]
