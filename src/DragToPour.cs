@@ -42,9 +42,7 @@ public class DragToPour : MonoBehaviour
         }
         _inited = true;
         
-        // Reads the quaternion's x component, not an Euler angle, so this is not the z angle in
-        // degrees that later rotations compare against.
-        _startLocalRotationZ = transform.localRotation.x;
+        _startLocalRotationZ = transform.localRotation.eulerAngles.z;
         _moveTargetPosition = new Vector2(moveTargetPosition.position.x, moveTargetPosition.position.y);
         _pourTargetPosition = new Vector2(pourTargetPosition.position.x, pourTargetPosition.position.y);
 
@@ -186,9 +184,7 @@ public class DragToPour : MonoBehaviour
     }
     void PourWillDone()
     {
-        // Compares the quaternion z component against the stored start value; these are not in the
-        // same units.
-        if(Mathf.Abs(transform.localRotation.z - _startLocalRotationZ) > 0.01f)
+        if(Mathf.Abs(transform.localRotation.eulerAngles.z - _startLocalRotationZ) > 0.01f)
         {
             transform.DOLocalRotate(new Vector3(0f, 0f, _startLocalRotationZ), 0.2f).OnComplete(delegate {
                 PourDidDone();

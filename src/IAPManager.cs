@@ -129,10 +129,6 @@ public partial class IAPManager
     //是否已经解锁
     public bool isIAPUnlock(string iapId)
     {
-        if (iapId.Equals(iapIDNOAds))
-        {
-            return false;
-        }
-        return true;
+        return PlayerPrefs.GetInt(iapId, 0) != 0;
     }
 }

@@ -109,9 +109,8 @@ public class RewardAdManager : MonoBehaviour {
         List<string> keys = new List<string>(_dicRewardItemUnLockStatus.Keys);
         foreach (var key in keys)
         {
-            // Only the in-memory status resets; the PlayerPrefs keys stay 1, so a fresh
-            // registration after restart reads them as unlocked again.
             _dicRewardItemUnLockStatus[key] = false;
+            PlayerPrefs.SetInt(key, 0);
         }
 
         _lastLockTime = System.DateTime.Now.ToLocalTime();

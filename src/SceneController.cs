@@ -29,11 +29,12 @@ public class SceneController : MonoBehaviour {
             if (imgComponent == null)
                 return;
             imgComponent.enabled = true;
-            // Fades to 80% over half the duration and then loads the scene; the mask only fades
-            // out afterwards if it is kept across the load.
+            // Fades to 80% over half the duration, loads the scene, then fades out over it and goes.
+            GameObject.DontDestroyOnLoad(maskInsance);
             imgComponent.DOFade(0.8f, duration*0.5f).OnComplete(delegate {
                 SceneManager.LoadScene(name);
                 imgComponent.DOFade(0f, 0.5f).OnComplete(delegate {
+                    GameObject.Destroy(maskInsance);
                 });
             });
         }

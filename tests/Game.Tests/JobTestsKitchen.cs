@@ -77,6 +77,7 @@ public class JobTestsKitchen : GameTest
         milk.color = new Color(1f, 1f, 1f, 0f);
         GameObject shadow = Kit.Spr("boxShadow", null, -4f, -0.8f).gameObject;
         SpriteRenderer box = Kit.Spr("milkBox", null, -12f, 0f, 1f, 1.5f);
+        box.transform.localRotation = Quaternion.Euler(0f, 0f, 10f);
         GameObject stream = Kit.Obj("pourParticle", box.transform);
         stream.SetActive(false);
         DragToPour pour = box.Add<DragToPour>(p =>
@@ -102,10 +103,11 @@ public class JobTestsKitchen : GameTest
         Play("wait 1");
 
         Play("press milkBox", "move -3 0");
-        Assert.InRange(box.transform.eulerAngles.z, 25f, 32f);
+        Assert.InRange(box.transform.eulerAngles.z, 33f, 38f);
         Assert.False(shadow.activeSelf);
         Play("release", "wait 1");
         AssertAt(-4f, 0f, box.transform.position);
+        Assert.Equal(10f, box.transform.eulerAngles.z, 1);
         Assert.True(shadow.activeSelf);
 
         Play("press milkBox", "move 0 0", "release", "wait 0.6");
@@ -119,6 +121,7 @@ public class JobTestsKitchen : GameTest
         Assert.Equal("start will did", events);
         Assert.True(stream == null);
         AssertAt(7.5f, 1.5f, box.transform.position);
+        Assert.Equal(10f, box.transform.eulerAngles.z, 1);
     }
 
     [Fact]

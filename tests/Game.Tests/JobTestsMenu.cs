@@ -222,6 +222,9 @@ public class JobTestsMenu : GameTest
         Assert.InRange(Alpha("_maskInstance/mask"), 0.2f, 0.7f);
         Play("wait 0.35");
         Assert.Equal("HomeScene", Scene());
+        Assert.InRange(Alpha("_maskInstance/mask"), 0.1f, 0.7f);
+        Play("wait 0.5");
+        Assert.Null(Find("_maskInstance"));
 
         SceneController.ChangeToScene("ChooseScene");
         Engine.Frame();

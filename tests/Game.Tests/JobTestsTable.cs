@@ -141,9 +141,13 @@ public class JobTestsTable : GameTest
         Play("wait 1.5", "click Canvas/category/Scroll View/content/sauce", "wait 1", "click " + Detail + "sauce/7", "wait 0.5");
         Assert.NotNull(Find("Shop"));
         Assert.Null(Find("Canvas/sauce"));
+        Assert.NotNull(Find(Detail + "sauce/7/iconLock(Clone)"));
+        Assert.Null(Find(Detail + "sauce/2/iconLock(Clone)"));
+        Assert.False(IAPManager.instance.isIAPUnlock(IAPManager.iapIDUnlockDecorations));
 
-        Play("click Shop/ShopCanvas/shopPanel/ShopCloseButton", "wait 0.2");
         PlayerPrefs.SetInt(IAPManager.iapIDUnlockDecorations, 1);
+        Play("click Shop/ShopCanvas/shopPanel/ShopCloseButton", "wait 0.2");
+        Assert.Null(Find(Detail + "sauce/7/iconLock(Clone)"));
         Play("click " + Detail + "sauce/7", "wait 1.5");
         Assert.Null(Find("Shop"));
         Assert.NotNull(Find("Canvas/sauce"));

@@ -118,6 +118,12 @@ public class LockRuleTests : GameTest
         Assert.False(rewards.IsItemUnLocked("foods", 6));
         Assert.Equal(DateTime.Now.Date, Convert.ToDateTime(PlayerPrefs.GetString("LastLockTime")).Date);
 
+        // The relock was saved: it holds after a new start.
+        Restart();
+        rewards = RewardAdManager.Instance;
+        rewards.ResisterRewardItems("foods", 6, 10);
+        Assert.False(rewards.IsItemUnLocked("foods", 6));
+
         // Unlocked again the same day, it stays unlocked.
         rewards.UnLockItem("foods", 6);
         Engine.Run(3f);
