@@ -176,8 +176,9 @@ public class BookTurnManager : MonoBehaviour {
 
 				// 3 显示选择试玩广告
 				PluginManager.Instance.ShowRewardAdOrShowCrossIfRewardNotReady();
-				// The handler is added after showing the ad and removed in RewardCallBack; each
-				// locked pick that returns no reward adds one more subscription.
+				// The handler is added after showing the ad and removed in RewardCallBack or
+				// OnDestroy; a locked pick that returns no reward leaves the one subscription.
+				PluginManager.Instance.OnAdsRewardHandler -= RewardCallBack;
 				PluginManager.Instance.OnAdsRewardHandler += RewardCallBack;		
 
 				return ;
@@ -195,6 +196,7 @@ public class BookTurnManager : MonoBehaviour {
 				
 				// 3 显示选择试玩广告
 				PluginManager.Instance.ShowRewardAdOrShowCrossIfRewardNotReady();
+				PluginManager.Instance.OnAdsRewardHandler -= RewardCallBack;
 				PluginManager.Instance.OnAdsRewardHandler += RewardCallBack;		
 				
 				return ;
@@ -231,6 +233,11 @@ public class BookTurnManager : MonoBehaviour {
 		
 		
 		PluginManager.Instance.OnAdsRewardHandler -= RewardCallBack;						
+	}
+
+	void OnDestroy()
+	{
+		PluginManager.Instance.OnAdsRewardHandler -= RewardCallBack;
 	}
 
 	//切到下一个场景

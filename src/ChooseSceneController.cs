@@ -16,6 +16,8 @@ public class ChooseSceneController : MonoBehaviour {
 
 
 	public GameObject[] foodsLock;
+
+	private bool _titleShakeStopped;
 	
 	// Use this for initialization
 	void Start () {
@@ -81,6 +83,9 @@ public class ChooseSceneController : MonoBehaviour {
 
 	public void TitleShake()
 	{
+		if (_titleShakeStopped) {
+			return;
+		}
 		Sequence sq = DOTween.Sequence ();
 		sq.Append (title.DOAnchorPos (new Vector2 (-5, -5), 0.15f).SetRelative())
 			.Append (title.DOAnchorPos (new Vector2 (5, 5), 0.15f).SetRelative())
@@ -91,7 +96,8 @@ public class ChooseSceneController : MonoBehaviour {
 	}
 
 	public void TitleShakeStop(){
-		// This only cancels the pending reschedule; a shake already running still completes.
+		// A shake already running still completes, but it and the slide-in schedule no more.
+		_titleShakeStopped = true;
 		CancelInvoke("TitleShake");
 	}
 

@@ -20,6 +20,8 @@ public class CoatePowderController : MonoBehaviour {
 
     int _needCount;
 
+    bool _isAllDone;
+
     static UnityAction<Transform> ce;
 
 	// Use this for initialization
@@ -95,8 +97,8 @@ public class CoatePowderController : MonoBehaviour {
         // the third done (_doneCount 2) sits 1.7 below the top.
         Vector3 arriveLeftTopMorePos = new Vector3(topRefObj.position.x - tr.GetComponent<CoateFood>().selfCollider2d.bounds.size.x * 0.5f, topRefObj.position.y - 3.4f / _needCount * _doneCount, transform.position.z);
         tr.DOMove(arriveLeftTopMorePos, 0.5f).OnComplete(() => {
-			// Each arrival checks for completion, so only arrivals after the last piece is done
-			// move the plates.
+			// Each arrival checks for completion, so the first arrival after the last piece is done
+			// moves the plates, once.
 			MoveFoodToCenterWhenDone ();
         });
 
@@ -109,7 +111,8 @@ public class CoatePowderController : MonoBehaviour {
     void MoveFoodToCenterWhenDone() {
         Debug.Log("MoveFoodToCenterWhenDone, done:" + _doneCount + " needCount:" + _needCount);
 
-        if (_doneCount >= _needCount) {
+        if (_doneCount >= _needCount && !_isAllDone) {
+            _isAllDone = true;
             MoveLeftPlateOut ();
             MoveRightPlateCenter ();
 

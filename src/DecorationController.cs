@@ -195,6 +195,8 @@ public class DecorationController : MonoBehaviour
             content = Instantiate(Resources.Load("Prefabs/Decoration/" + name)) as GameObject;
             _detailContentDic.Add(name, content);
             content.name = name;
+            // 添加锁的组件
+            AddLockToDetail(name);
 
             var scrollContentController = content.GetComponent<ScrollContentController>();
             if (scrollContentController != null)
@@ -214,11 +216,7 @@ public class DecorationController : MonoBehaviour
             _categoryDetailScrollView.GetComponent<ScrollRect>().content = content.transform as RectTransform;
         }
 
-        // 添加锁的组件
         _categoryDetailScrollViewContent = content.transform as RectTransform;
-        // Runs on every show, so a cached content may gain another lock icon per locked child each
-        // time it is shown again.
-        AddLockToDetail(name);
         CheckIfLockCanRemove();
 
         return content;

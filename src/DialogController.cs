@@ -21,6 +21,7 @@ public class DialogController : MonoBehaviour {
 
 	public void Cancel(){
 		AudioManager.Instance.PlaySoundEffect("Sound/pop_up_close");
+		contentNode.DOKill();
 		// The callback runs only after the 0.5 s close animation, just before root is destroyed.
 		contentNode.DOScale(new Vector3(0,0,0),0.5f).SetEase(Ease.InBack).OnComplete(()=>{
 			if(cancelClickAction!=null){
@@ -34,6 +35,7 @@ public class DialogController : MonoBehaviour {
 	public void Ok()
 	{
 		AudioManager.Instance.PlaySoundEffect("Sound/pop_up_close");
+		contentNode.DOKill();
 		contentNode.DOScale(new Vector3(0,0,0),0.5f).SetEase(Ease.InBack).OnComplete(()=>{
 			if(okClickAction!=null){
 				okClickAction();

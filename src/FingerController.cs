@@ -42,7 +42,7 @@ public class FingerController
 
         // The finger hides after the path. The zero relative move is only a repeatDuration pause
         // before the next loop shows it again at beginPt.
-        s.Append(fingerObjTransform.DOPath(pathWayPoints, 1f, PathType.CatmullRom, PathMode.Ignore, 10, Color.white)
+        s.Append(fingerObjTransform.DOPath(pathWayPoints, duration, PathType.CatmullRom, PathMode.Ignore, 10, Color.white)
             .OnComplete(() => { fingerObj.SetActive(false); })).Append(fingerObjTransform.DOMove(new Vector3(0f, 0f, 0f), repeatDuration, false).SetRelative())
             .OnComplete(() => {
                 ShowFinger(parentTransform, beginPt,

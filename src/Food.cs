@@ -312,7 +312,7 @@ public class Food : MonoBehaviour {
         WWW www = new WWW(url);
         yield return www;
         // The callback and Dispose run whether or not the download produced a texture.
-        if (www.isDone)
+        if (string.IsNullOrEmpty(www.error))
         {
             var t = www.textureNonReadable;
             sr.sprite = Sprite.Create(t, new Rect(0, 0, t.width, t.height), Vector2.one * 0.5f);

@@ -97,7 +97,7 @@ public class Mix : MonoBehaviour
 
     void MixTouchMove(Transform mixer)
     {
-        if(!_isEffectPlaying)
+        if(!_isEffectPlaying && !(isStopSoundWhenMixDoneEvenIfItsMoving && _mixPercent > 99.9f))
         {
             _isEffectPlaying = true;//避免重复播放
             if (mixSoundEffectPath.Length > 0)

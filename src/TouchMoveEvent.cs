@@ -122,8 +122,8 @@ public class TouchMoveEvent : MonoBehaviour, IPointerDownHandler, IDragHandler,I
 	}
 	
 	void Start(){
-		// World position is recorded here, while SetCurrentPointAsStartPosition stores a local
-		// position; both feed the same world-space DOMove.
+		// World position, as SetCurrentPointAsStartPosition records it; both feed the same
+		// world-space DOMove.
 		startPosition = this.transform.position;
 
 		moveRect = Constants.screenRectGame;
@@ -133,7 +133,7 @@ public class TouchMoveEvent : MonoBehaviour, IPointerDownHandler, IDragHandler,I
 
 	public void SetCurrentPointAsStartPosition()
 	{
-		startPosition = transform.localPosition;
+		startPosition = transform.position;
 	}
 
 

@@ -28,6 +28,9 @@ public class DragRuleTests : GameTest
             t.onDidBackToStart.AddListener(_ => returned++);
         }
         Engine.Frame();
+        // Moved under an offset parent, as the spoon is; the start is still its world point.
+        back.transform.SetParent(Kit.Obj("shelf", null, 1f, 1f).transform);
+        back.SetCurrentPointAsStartPosition();
 
         Play("press near", "move 3 0", "release", "wait 0.6");
         AssertAt(3f, 0f, near.transform.position);

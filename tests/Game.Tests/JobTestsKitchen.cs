@@ -67,6 +67,14 @@ public class JobTestsKitchen : GameTest
         AssertAt(-0.4f, -1f, Find("bacon2").transform.position);
         Play("wait 4");
         Assert.Equal("FryFood", Scene());
+
+        // The last piece is done while the one before it is still arriving: the plates and the
+        // celebration run once.
+        Load("MakePowder");
+        Play("wait 2", "press bacon0", "move 0 -0.5", "wait 3.3", "release", "wait 0.6");
+        Play("press bacon2", "move 0 -0.5", "wait 2.8", "release");
+        Play("press bacon1", "move 0 -0.5", "wait 3.05", "release", "press bacon2", "wait 0.3", "release", "wait 2");
+        Assert.Single(Object.FindObjectsOfType<FrameAnimation>());
     }
 
     [Fact]
@@ -207,7 +215,7 @@ public class JobTestsKitchen : GameTest
         Engine.Frame();
         once.Play();
         loop.Play();
-        FingerController.ShowFingerLine(null, new Vector3(-2f, -2f, 0f), new Vector3(2f, -2f, 0f), 1.3f, 10000, 0.5f);
+        FingerController.ShowFingerLine(null, new Vector3(-2f, -2f, 0f), new Vector3(2f, -2f, 0f), 1f, 10000, 0.5f);
 
         Engine.Run(0.3f);
         Assert.Same(frames[1], once.GetComponent<SpriteRenderer>().sprite);

@@ -148,8 +148,13 @@ public class JobTestsMenu : GameTest
         Assert.NotNull(Find("finger"));
         Assert.True(Moves(3f, title));
 
-        // Each drag goes part of the way; the release finishes the turn.
+        // Each drag goes part of the way; the release finishes the turn. This one starts while
+        // the title shakes, and the shake stops all the same.
         Transform paper1 = book.papers[0];
+        while (Mathf.Abs(((RectTransform)title).anchoredPosition.x) < 0.01f)
+        {
+            Engine.Frame();
+        }
         Play("press BookRight", "move 1.7 -0.5");
         Assert.InRange(paper1.localScale.x, 0f, 0.9f);
         Play("release", "wait 0.5");
@@ -196,11 +201,20 @@ public class JobTestsMenu : GameTest
         Assert.NotNull(Find("lock6"));
         Assert.False(RewardAdManager.Instance.IsItemUnLocked("foods", 6));
 
+        Play("click BookLeft", "wait 1");
+        Assert.Single(PluginManager.Instance.OnAdsRewardHandler.GetInvocationList());
+
         PluginManager.Instance.OnAdsRewardHandler("reward", 1, false);
         Assert.True(RewardAdManager.Instance.IsItemUnLocked("foods", 6));
         Assert.Equal(1, PlayerPrefs.GetInt("foods_6", 0));
         Play("wait 0.1");
         Assert.Null(Find("lock6"));
+
+        // Leaving the menu without a reward drops the pick's subscription.
+        Play("click BookRight", "wait 1");
+        Assert.NotNull(PluginManager.Instance.OnAdsRewardHandler);
+        Load("HomeScene");
+        Assert.Null(PluginManager.Instance.OnAdsRewardHandler);
     }
 
     [Fact]
